@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Needs a Camera on this object, since Unity calls OnPreRender only on scripts attached to a
-/// camera.
+/// camera, and the camera that renders the buffers as its first child.
 /// </summary>
 public class BufferGen : MonoBehaviour
 {
@@ -28,7 +28,7 @@ public class BufferGen : MonoBehaviour
     private void Start()
     {
         MainCam = GetComponent<Camera>();
-        BufferCam = GetComponentInChildren<Camera>();
+        BufferCam = transform.GetChild(0).GetComponent<Camera>();
         ResetMaterials();
         ResetBuffer();
     }

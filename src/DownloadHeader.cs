@@ -1,6 +1,7 @@
 using System;
 using UnityEngine;
 
+public enum DownloadType { None, Unknown, ContentPack, DataPack, LangPack }
 
 /// <summary>
 /// Id is -1 when none is given, and type is Unknown when only a name is given.

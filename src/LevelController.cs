@@ -2,6 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
+public delegate void UpdateTimer(int secondsLeft);
+
 /// <summary>
 /// Runs the level countdown and ends the level exactly once by timeout, crash or stopping in the
 /// goal zone.

@@ -1,6 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 
+public enum ModuleType { Quests, Goods, Gears, Buildings }
+
 public class Res_Handler : MonoBehaviour
 {
 	private const string QUEST_MODULE_NAME = "quests";

@@ -4,6 +4,10 @@ using System.Collections.Generic;
 using System;
 using System.IO;
 
+public enum DownloadStatus { None, Requested, Loading, Completed, Error }
+public enum DownloadContentType { AssetBundle, StreamedScene, File }
+public delegate void ReturnFunction(DownloadRequest request);
+
 /// <summary>
 /// A request for one named resource; later requests for the same name are attached as waiters and
 /// receive every status, progress, error and result change of this one.
@@ -213,6 +217,7 @@ public class Res_Global : MonoBehaviour
 {
     const string UNITY_BUNDLE_EXTENSION = ".unity3d";
 	public DataContainer[] dataContainer;
+	public string bundleServerRoot = "https://bundles.example/upload/game/Bundles/";
 
 	uint loadingsCount = 0;
 
@@ -579,7 +584,7 @@ public class Res_Global : MonoBehaviour
     string GetPathToResource(string resName, DownloadType type)
     {
         string mainPath = "";
-		mainPath = "https://bundles.example/upload/game/Bundles/";
+		mainPath = bundleServerRoot;
         string newPath = string.Empty;
 		switch (type)
 		{

@@ -7,6 +7,7 @@ using UnityEngine;
 public class VictoryGUI : MonoBehaviour
 {
     public TweenScale[] ActiveStarsTweeners;
+    public GameObject NextLevelButton;
 
     private VictoryGUICtrl controller;
 
@@ -61,6 +62,6 @@ public class VictoryGUI : MonoBehaviour
 
     internal void UpdateGUI()
     {
-
+        NextLevelButton.SetActive(controller.hasNextLevel);
     }
 }
