@@ -87,8 +87,7 @@ public static class Host
         var victory = Screen(gui, "victory");
         module.victoryGUI = victory.AddComponent<VictoryGUI>();
         module.victoryGUI.ActiveStarsTweeners = new[] { Star(victory), Star(victory), Star(victory) };
-        module.victoryGUI.NextLevelButton = Child(victory, "next level");
-        screens.Add(module.victoryGUI.NextLevelButton);
+        module.victoryGUI.NextLevelButton = Screen(victory, "next level");
         moreGames = Child(gui, "more games");
         moreGames.AddComponent<moregamesplug>();
         gui.SetActive(true);
@@ -97,7 +96,7 @@ public static class Host
 
     static LevelData Level(int number, int time, bool locked)
     {
-        return new LevelData { levelNumber = number, sceneName = "Level" + number, levelTime = time, isLoked = locked, StarAttempts_3 = 2, StarAttempts_2 = 4, StarAttempts_1 = 6 };
+        return new LevelData { levelNumber = number, sceneName = "Level" + number, levelTime = time, isLoked = locked, StarAttempts_3 = 1, StarAttempts_2 = 2, StarAttempts_1 = 3 };
     }
 
     static GameObject Child(GameObject parent, string name)
