@@ -37,6 +37,7 @@ namespace UnityEngine
             if (gameObject == null)
                 return;
             GameObject.scene.Remove(gameObject);
+            gameObject.transform.parent = null;
             foreach (var child in gameObject.transform.children.ToList())
                 DestroyImmediate(child.gameObject);
             foreach (var each in gameObject.components)
