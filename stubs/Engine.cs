@@ -114,7 +114,7 @@ namespace UnityEngine
             if (active == value)
                 return;
             active = value;
-            if (value)
+            if (activeInHierarchy)
                 Enable(this);
         }
 
