@@ -129,8 +129,8 @@ public class DownloadRequest
 	}
 
 	/// <summary>
-	/// Stores the resource even when the request is not returned; the callback and waiters fire
-	/// only for returned requests, so waiters of an unreturned request hear nothing here.
+	/// Stores the resource even when the request is not returned; the callback fires only for
+	/// returned requests, the waiters hear every update.
 	/// </summary>
 	public void SendUpdate(UnityEngine.Object resource) 
 	{
@@ -146,11 +146,11 @@ public class DownloadRequest
 				string error = "Error | Res_Global Loader | Null Return Function  Name " + Name + " Number ";
 				SetError(error);
 			}
+		}
 
-			foreach (DownloadRequest waiter in waiters) 
-			{
-				waiter.SendUpdate(returnedBundle);
-			}
+		foreach (DownloadRequest waiter in waiters) 
+		{
+			waiter.SendUpdate(returnedBundle);
 		}
 	}
 
@@ -239,8 +239,8 @@ public class Res_Global : MonoBehaviour
 	}
 
 	/// <summary>
-	/// A second instance only removes this component and returns, so Init still runs
-	/// InitDownloadData on it and Add throws on the already filled static dictionary.
+	/// A second instance only removes this component; Init stops there, since the static tables
+	/// are already filled.
 	/// </summary>
 	void CheckForExistedReference()
 	{
@@ -259,6 +259,7 @@ public class Res_Global : MonoBehaviour
 	void Init()
 	{
 		CheckForExistedReference();
+		if (link != this) return;
 		InitDownloadData();
 		SetStorage();
 	}
@@ -439,9 +440,8 @@ public class Res_Global : MonoBehaviour
 		{
 			if (item.Value != null) 
 			{
-				// Every storage key is expected to have a request under the same name, otherwise
-				// this indexer throws.
-				if (dataRequests[item.Key].Status == DownloadStatus.Completed) 
+				// A download that finished after an earlier clear left its entry without a request.
+				if (dataRequests.ContainsKey(item.Key) && dataRequests[item.Key].Status == DownloadStatus.Completed) 
 				{
 					if (DEBUG) 
 					{
@@ -531,8 +531,8 @@ public class Res_Global : MonoBehaviour
 
 
 	/// <summary>
-	/// Deduplicates by name within a type: new names are queued, finished ones answer the existing
-	/// request, in-flight ones gain a waiter.
+	/// Deduplicates by name within a type: new names are queued, finished or failed ones answer the
+	/// new request at once, in-flight ones gain a waiter.
 	/// </summary>
 	static void ResourceHandler(DownloadRequest downloadRequest, DownloadData data)
 	{
@@ -554,20 +554,20 @@ public class Res_Global : MonoBehaviour
 		{
 			if (requests[resName].GetContentType == DownloadContentType.AssetBundle) 
 			{
-				// Completed answers go to the stored request, which reaches the new caller only if
-				// it was attached earlier; the new request itself is not called back.
-				requests[resName].SendUpdate(GetResource(resName, storage));	
+				downloadRequest.SetFromStorage(GetResource(resName, storage));	
 			}
 			else 
 			{
-				requests[resName].SendUpdate(null);
+				downloadRequest.SetFromStorage(null);
 			}
 		}
 		else if (resourceFindingResult == DownloadStatus.Error) 
 		{
-			// A failed name is never retried and the new request gets no callback.
+			// A failed name is never retried; the new request gets the failed one's result.
 			error = " Res_Global -> Resource Handler " + resName + " | Resource download Failed - Default Resource Setted";
 			SetException(error, true);
+			downloadRequest.SetStatus = DownloadStatus.Error;
+			downloadRequest.SendUpdate(requests[resName].Resource);
 		}
 		else if (requests.ContainsKey(resName))
 		{
@@ -636,12 +636,10 @@ public class Res_Global : MonoBehaviour
 
 		do
 		{
+			isError = false;
 			if (currentRequest.LoadLocally) 
 			{
 				Debug.Log("Try To Get locally");
-				// Local load is attempted once: the flag is cleared before loading, so the retry
-				// condition below is false and no server fallback follows.
-				currentRequest.SetLoadLocally = false;
 				fullPath = "file://" + GetLocalPathToResource (resName, currentRequest.Type);
 				download = new WWW (fullPath);
 				downloads.Add(resName, download);
@@ -705,7 +703,9 @@ public class Res_Global : MonoBehaviour
 				}
 			}
 
+			// A failed local load is retried once from the server.
 			retryLoad = isError && currentRequest.LoadLocally;
+			currentRequest.SetLoadLocally = false;
 		}
 		while (retryLoad);
 
@@ -717,13 +717,17 @@ public class Res_Global : MonoBehaviour
             error = "Error | Res_Global Loader | while downloading Asset Bundle -> ";
 			SetException(error, true);
 				
-			// On failure an AssetBundle request receives the type's default prefab, but its status
-			// stays Error.
+			// On failure an AssetBundle request receives the type's default prefab, others null; the
+			// status stays Error.
 			if (currentRequest.GetContentType == DownloadContentType.AssetBundle && defaultPrefab != null) 
 			{
                 storage.Add(resName, defaultPrefab); 
                 currentRequest.SendUpdate(GetResource(resName, data.GetStorage()));
             }
+			else 
+			{
+				currentRequest.SendUpdate(null);
+			}
         }
         else 
 		{

@@ -92,13 +92,22 @@ public class JobTests
         Res_Global.GetPrefab(given.Add, "cars", DownloadType.ContentPack);
         Res_Global.GetPrefab(given.Add, "lost", DownloadType.ContentPack);
         Res_Global.RequestFile("notes", 0, DownloadType.DataPack, given.Add);
+        Res_Global.RequestFile("gone", 0, DownloadType.DataPack, given.Add);
         Assert.Null(Res_Global.GetPrefab("wheels", DownloadType.ContentPack));
+        Res_Global.GetPrefab(given.Add, "wheels", DownloadType.ContentPack);
         Engine.Run(4 * Engine.Step);
 
-        Assert.Equal(new[] { "buildings", "car_model", "car_model", "default_content", null }, given.Select(request => request.Resource?.name));
-        Assert.Equal(DownloadStatus.Error, given[3].Status);
-        Assert.All(given.Where(request => request.Name != "lost"), request => Assert.Equal(DownloadStatus.Completed, request.Status));
+        Assert.Equal(new[] { "buildings", "car_model", "car_model", "default_content", "default_content", null, null }, given.Select(request => request.Resource?.name));
+        var completed = DownloadStatus.Completed;
+        var error = DownloadStatus.Error;
+        Assert.Equal(new[] { completed, completed, completed, error, error, completed, error }, given.Select(request => request.Status));
         Assert.Equal("car_model", Res_Global.GetPrefab("cars", DownloadType.ContentPack).name);
+
+        var later = new List<DownloadRequest>();
+        Res_Global.GetPrefab(later.Add, "cars", DownloadType.ContentPack);
+        Res_Global.GetPrefab(later.Add, "lost", DownloadType.ContentPack);
+        Assert.Equal(new[] { ("car_model", completed), ("default_content", error) }, later.Select(request => (request.Resource.name, request.Status)));
+        Assert.Equal(7, given.Count);
 
         Res_Global.ClearAllPrefabs();
         Assert.Null(Res_Global.GetPrefab("cars", DownloadType.ContentPack));
