@@ -721,7 +721,7 @@ public class Res_Global : MonoBehaviour
 			// status stays Error.
 			if (currentRequest.GetContentType == DownloadContentType.AssetBundle && defaultPrefab != null) 
 			{
-                storage.Add(resName, defaultPrefab); 
+                storage[resName] = defaultPrefab; 
                 currentRequest.SendUpdate(GetResource(resName, data.GetStorage()));
             }
 			else 
@@ -734,14 +734,14 @@ public class Res_Global : MonoBehaviour
 			if (currentRequest.GetContentType == DownloadContentType.AssetBundle) 
 			{
 				var newResource = download.assetBundle.mainAsset;
-				storage.Add(resName, newResource);
+				storage[resName] = newResource;
 				currentRequest.SetStatus = DownloadStatus.Completed;
 				currentRequest.SendUpdate(GetResource(resName, data.GetStorage()));
 			}
 			else 
 			{
 				// Non-bundle content stores a null entry so the name still counts as loaded.
-				storage.Add(resName, null);
+				storage[resName] = null;
 				currentRequest.SetStatus = DownloadStatus.Completed;
 				currentRequest.SendUpdate(null);
 			}
