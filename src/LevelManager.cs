@@ -59,20 +59,20 @@ public class LevelManager : MonoBehaviour
         attemptsCount = 0;
         currentLevel = levels[levelNumber];
         SoundFactory.instance.StopAllSounds();
-        StartCoroutine(loadleveld(currentLevel.sceneName));
+        StartCoroutine(LoadLevelDelayed(currentLevel.sceneName));
     }
 
-    IEnumerator loadleveld(string lvln) {
+    IEnumerator LoadLevelDelayed(string sceneName) {
         // Sounds stop at once, but the scene switches 3 seconds later.
         yield return new WaitForSeconds(3);
-        Application.LoadLevel(lvln);
+        Application.LoadLevel(sceneName);
     }
 
     public void ReloadLevel()
     {
         attemptsCount++;
         SoundFactory.instance.StopAllSounds();
-        StartCoroutine(loadleveld(currentLevel.sceneName));
+        StartCoroutine(LoadLevelDelayed(currentLevel.sceneName));
     }
 
     public bool HaveNextLevel()
@@ -149,9 +149,9 @@ public class LevelManager : MonoBehaviour
 
         List<LevelData> defaultLevelDatas = new List<LevelData>();
 
-        foreach (LevelData levelData in levelData)
+        foreach (LevelData level in levelData)
         {
-            defaultLevelDatas.Add(levelData);
+            defaultLevelDatas.Add(level);
         }
 
         foreach (LevelData levelData in defaultLevelDatas)

@@ -327,8 +327,8 @@ public class Res_Global : MonoBehaviour
 	/// </summary>
 	public static void RequestStreamedScene(string resName, int Id, DownloadType type, ReturnFunction returnFunction)
 	{
-		DownloadHeader scenduleHeader = new DownloadHeader(resName, 0, type);
-		DownloadRequest downloadStreamedSceneReq = new DownloadRequest(scenduleHeader, returnFunction)
+		DownloadHeader downloadHeader = new DownloadHeader(resName, 0, type);
+		DownloadRequest downloadStreamedSceneReq = new DownloadRequest(downloadHeader, returnFunction)
 		{
 			SetContentType = DownloadContentType.StreamedScene
 		};
@@ -337,8 +337,8 @@ public class Res_Global : MonoBehaviour
 
 	public static void RequestFile (string resName, int Id, DownloadType type, ReturnFunction returnFunction) 
 	{
-		DownloadHeader scenduleHeader = new DownloadHeader(resName, 0, type);
-		DownloadRequest downloadFileReq = new DownloadRequest(scenduleHeader, returnFunction)
+		DownloadHeader downloadHeader = new DownloadHeader(resName, 0, type);
+		DownloadRequest downloadFileReq = new DownloadRequest(downloadHeader, returnFunction)
 		{
 			SetContentType = DownloadContentType.File
 		};
@@ -791,7 +791,7 @@ public class Res_Global : MonoBehaviour
 
 
 
-	void SetProgress(bool sendingProress)
+	void SetProgress(bool sendingProgress)
 	{
 		if (0 < loadingsCount) 
 		{

@@ -26,7 +26,7 @@ public class Res_Handler : MonoBehaviour
 	void ResourceCome (DownloadRequest requestInfo) 
 	{
 		if (requestInfo.Status == DownloadStatus.Loading) {
-			string procent = (requestInfo.Progress * 100).ToString("f2");
+			string percent = (requestInfo.Progress * 100).ToString("f2");
 		}
 		else if (requestInfo.Status == DownloadStatus.Error)
 		{
