@@ -99,7 +99,7 @@ public class LevelController : MonoBehaviour
 
 			secondsLeft -= deltatime;
 			// updateTimer must be assigned before Start, otherwise this call throws.
-			updateTimer((int)Mathf.RoundToInt(secondsLeft));
+			updateTimer(Mathf.RoundToInt(secondsLeft));
 			
 			yield return new WaitForSeconds(deltatime);
 		}

@@ -583,20 +583,18 @@ public class Res_Global : MonoBehaviour
 
     string GetPathToResource(string resName, DownloadType type)
     {
-        string mainPath = "";
-		mainPath = bundleServerRoot;
         string newPath = string.Empty;
 		switch (type)
 		{
 		case DownloadType.ContentPack:
-			newPath = mainPath + resName + "_content"+UNITY_BUNDLE_EXTENSION;
+			newPath = bundleServerRoot + resName + "_content"+UNITY_BUNDLE_EXTENSION;
 			break;
 		case DownloadType.DataPack:
-			newPath = mainPath + resName + "_data" + UNITY_BUNDLE_EXTENSION;
+			newPath = bundleServerRoot + resName + "_data" + UNITY_BUNDLE_EXTENSION;
 			break;
 
 		case DownloadType.LangPack:
-			newPath = mainPath + resName + "_lang" + UNITY_BUNDLE_EXTENSION;
+			newPath = bundleServerRoot + resName + "_lang" + UNITY_BUNDLE_EXTENSION;
 			break;
 		}
 

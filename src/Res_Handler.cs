@@ -30,8 +30,7 @@ public class Res_Handler : MonoBehaviour
 		}
 		else if (requestInfo.Status == DownloadStatus.Error)
 		{
-			string s = "shit happens with download";
-			Debug.Log(s);
+			Debug.Log("shit happens with download");
 		}
 		else {
 			switch (requestInfo.Name) {
